@@ -1,0 +1,9 @@
+namespace BLL
+{
+    public enum DisplayMode
+    {
+        Portrait,
+        Landscape,
+        General
+    }
+}

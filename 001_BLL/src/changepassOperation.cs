@@ -1,0 +1,19 @@
+using System;
+
+namespace BLL
+{
+    public class changepassOperation
+    {
+        public static bool change(Model.Users user,string newpass)
+        {
+            try
+            {
+                return DAL.WebService.Operation("op=changepsw&mobileno=" + user.mobileno + "&cardinfo=" + user.password + "&psw=" + newpass).Equals("1");
+            }
+            catch
+            {
+                return false;
+            }
+        }
+    }
+}

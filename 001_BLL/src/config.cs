@@ -1,0 +1,9 @@
+namespace BLL
+{
+    public class config
+    {
+        public static string Softname = "电子名片";
+        public static string SoftType = "cb_ppc20_tw";
+        public static string SoftVersion = "2.0";
+    }
+}

@@ -1,0 +1,15 @@
+namespace BLL
+{
+    public class confirmNewCard
+    {
+        public static void allconfirm(Model.Users user)
+        {
+            DAL.WebService.Operation("op=allsave&mobileno=" + user.mobileno + "&psw=" + user.password);
+        }
+
+        public static void confirm(Model.Users user,string mobile,string id)
+        {
+            DAL.WebService.Operation("op=save2&mobileno=" + user.mobileno + "&psw=" + user.password + "&mobile=" + DAL.WebService.UrlEncode(mobile) +"&id="+DAL.WebService.UrlEncode(id));
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using System.Drawing;
+using Microsoft.WindowsMobile.PocketOutlook.MessageInterception;
+using System.Reflection;
+using System.IO;
+
+namespace BLL
+{
+    public class readLocalHead
+    {
+        public static string getHeadString(string mobileno)
+        {
+            return Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\UserHead\\" + mobileno + ".png";
+        }
+
+        public static Bitmap read(string mobileno)
+        {
+            return new Bitmap(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\UserHead\\" + mobileno + ".png");
+        }
+    }
+}

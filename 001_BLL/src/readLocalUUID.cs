@@ -1,0 +1,29 @@
+using System;
+using System.Text;
+using Model;
+using System.IO;
+using System.Reflection;
+
+namespace BLL
+{
+    public class readLocalUUID
+    {
+        public static UUID read()
+        {
+            UUID uuid = new UUID();
+            try
+            {
+                StreamReader read = new StreamReader(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\uuid.dat", System.Text.Encoding.Default);
+                string prime = read.ReadLine();
+                string[] data = prime.Split('§');
+                uuid.uuidno = data[0];
+                uuid.mobileno = data[1];
+                read.Close();
+            }
+            catch
+            {
+            }
+            return uuid;
+        }
+    }
+}

@@ -1,0 +1,80 @@
+using System;
+using System.Text;
+using System.IO;
+using System.Reflection;
+
+namespace BLL
+{
+    public class systemconfigOperation
+    {
+        public static string configPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\config.dat";
+        public static Model.SystemConfig getConfig()
+        {
+            Model.SystemConfig sc = new Model.SystemConfig();
+            string pathString = configPath;
+            if (File.Exists(pathString))
+            {
+                //文件存在直接读取
+                StreamReader sr;
+                sr = new StreamReader(pathString, System.Text.Encoding.Default);
+                string line = sr.ReadLine();
+                string[] theData = line.Split('|');
+                if (theData[0] == "0")
+                {
+                    sc.IsRemeberPass = false;
+                }
+                else
+                {
+                    sc.IsRemeberPass = true;
+                }
+                if (theData[1] == "0")
+                {
+                    sc.IsAutoLogin = false;
+                }
+                else
+                {
+                    sc.IsAutoLogin = true;
+                }
+                sc.Mobileno = theData[2];
+                sc.Password = theData[3];
+                sc.Type = (int)Convert.ToInt16(theData[4]);
+                //把读到的数据存入对象
+                sr.Close();
+            }
+
+            return sc;
+
+        }
+
+        public static void writeConfig(Model.SystemConfig sc)
+        {
+            //对象转化为字符串
+            string rem;
+            string auto;
+            if (sc.IsRemeberPass)
+            {
+                rem = "1";
+            }
+            else
+            {
+                rem = "0";
+            }
+            if (sc.IsAutoLogin)
+            {
+                auto = "1";
+            }
+            else
+            {
+                auto = "0";
+            }
+            string mob = sc.Mobileno;
+            string pas = sc.Password;
+            StreamWriter sw = new StreamWriter(configPath, false, System.Text.Encoding.Default);
+            string toWrite = rem + "|" + auto + "|" + mob + "|" + pas + "|" + sc.Type.ToString();
+            sw.Write(toWrite);
+            sw.Flush();
+            sw.Close();
+
+        }
+    }
+}
