@@ -83,7 +83,7 @@ namespace BLL
                     + card.FirstName
                     + "§" + card.MobileTelephoneNumber
                     + "§" + card.Title
-                    + "§" + card.CompanyTelephoneNumber
+                    + "§" + card.BusinessTelephoneNumber
                     + "§" + card.Email1Address
                     + "§" + card.BusinessFaxNumber
                     + "§" + card.CompanyName

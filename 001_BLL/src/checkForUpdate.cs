@@ -12,7 +12,7 @@ namespace BLL
     {
         public static bool has()
         {
-            if (File.Exists(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\uuid.dat"))
+            if (File.Exists(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/uuid.dat"))
             {
                 return true;
             }
@@ -27,7 +27,7 @@ namespace BLL
     {
         public static bool has()
         {
-            if (File.Exists(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\card.dat"))
+            if (File.Exists(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/card.dat"))
             {
                 return true;
             }
@@ -39,7 +39,7 @@ namespace BLL
 
         public static bool has(Users user)
         {
-            string pathString = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\card.dat";
+            string pathString = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/card.dat";
             if (File.Exists(pathString))
             {
                 //文件存在直接读取

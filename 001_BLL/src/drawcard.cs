@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Reflection;
 using System.IO;
-using Microsoft.WindowsMobile.PocketOutlook.MessageInterception;
 
 namespace BLL
 {
@@ -19,11 +18,11 @@ namespace BLL
             g.Clear(Color.White);
             try
             {
-                g.DrawImage(new Bitmap(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\CardImages\\" + card.backimg + ".png"),0,0);
+                g.DrawImage(new Bitmap(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/CardImages/" + card.backimg + ".png"),0,0);
             }
             catch
             {
-                g.DrawImage(new Bitmap(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\CardImages\\1.png"), 0, 0);
+                g.DrawImage(new Bitmap(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/CardImages/1.png"), 0, 0);
             }
             style(Convert.ToInt16(card.styleindex));
             g.Dispose();

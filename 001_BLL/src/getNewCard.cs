@@ -48,7 +48,7 @@ namespace BLL
                     card.headimage = convertImage.convert(DAL.WebService.ReadUrlPic(imageurl));
                     if (isFileName(card.mobileno))
                     {
-                        card.headimage.Save(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\UserHead\\" + card.mobileno + ".png", System.Drawing.Imaging.ImageFormat.Png);
+                        card.headimage.Save(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/UserHead/" + card.mobileno + ".png", System.Drawing.Imaging.ImageFormat.Png);
                     }
                 }
                 else

@@ -44,7 +44,7 @@ namespace BLL
                     card.headimage = convertImage.convert(WebService.ReadUrlPic(headurl));
                     if (isHeadFileName(card.mobileno))
                     {
-                        card.headimage.Save(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\UserHead\\" + card.mobileno + ".png", System.Drawing.Imaging.ImageFormat.Png);
+                        card.headimage.Save(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/UserHead/" + card.mobileno + ".png", System.Drawing.Imaging.ImageFormat.Png);
                     }
                 }
                 else

@@ -15,9 +15,9 @@ namespace BLL
                 writecard.write(str.Substring(2));
 
                 Model.Card tempcard = new Model.Card();
-                string path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+                string path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 
-                StreamReader sr = new StreamReader(path + "\\card.dat", System.Text.Encoding.Default);
+                StreamReader sr = new StreamReader(path + "/card.dat", System.Text.Encoding.Default);
                 string[] card = sr.ReadLine().Split(new char[] { '$' });
 
 
@@ -47,7 +47,7 @@ namespace BLL
                     tempcard.headimage = convertImage.convert(DAL.WebService.ReadPic("fileId=" + card2[0].Substring(card2[0].IndexOf("fileId=") + 7, 32) + "&folderId=" + card2[5]));
                     if (isFileName(tempcard.mobileno))
                     {
-                        tempcard.headimage.Save(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\UserHead\\" + tempcard.mobileno + ".png", System.Drawing.Imaging.ImageFormat.Png);
+                        tempcard.headimage.Save(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/UserHead/" + tempcard.mobileno + ".png", System.Drawing.Imaging.ImageFormat.Png);
                     }
                 }
                 else

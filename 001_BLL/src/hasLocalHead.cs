@@ -9,7 +9,7 @@ namespace BLL
         public static bool has(String mobileno)
         {
 
-            return System.IO.File.Exists(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\UserHead\\" + mobileno+".png");
+            return System.IO.File.Exists(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/UserHead/" + mobileno+".png");
             
         }
     }

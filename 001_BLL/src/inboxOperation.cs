@@ -53,7 +53,7 @@ namespace BLL
                     card.headimage = convertImage.convert(WebService.ReadPic("fileId=" + strstyle[0].Substring(strstyle[0].IndexOf("fileId=") + 7, 32) + "&folderId=" + strstyle[5]));
                     if (isHeadFileName(card.mobileno))
                     {
-                        card.headimage.Save(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\UserHead\\" + card.mobileno + ".png", System.Drawing.Imaging.ImageFormat.Png);
+                        card.headimage.Save(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/UserHead/" + card.mobileno + ".png", System.Drawing.Imaging.ImageFormat.Png);
                     }
                 }
                 else
@@ -112,7 +112,7 @@ namespace BLL
                         card.headimage = convertImage.convert(WebService.ReadUrlPic(headurl));
                         if (isHeadFileName(card.mobileno))
                         {
-                            card.headimage.Save(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\UserHead\\" + card.mobileno + ".png", System.Drawing.Imaging.ImageFormat.Png);
+                            card.headimage.Save(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/UserHead/" + card.mobileno + ".png", System.Drawing.Imaging.ImageFormat.Png);
                         }
                     }
                     else

@@ -12,7 +12,7 @@ namespace BLL
         }
         public static string readPath()
         {
-            return Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\UserHead\\default_head.png";
+            return Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/UserHead/default_head.png";
         }
     }
 }

@@ -1,5 +1,4 @@
 using System.Drawing;
-using Microsoft.WindowsMobile.PocketOutlook.MessageInterception;
 using System.Reflection;
 using System.IO;
 
@@ -9,12 +8,12 @@ namespace BLL
     {
         public static string getHeadString(string mobileno)
         {
-            return Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\UserHead\\" + mobileno + ".png";
+            return Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/UserHead/" + mobileno + ".png";
         }
 
         public static Bitmap read(string mobileno)
         {
-            return new Bitmap(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\UserHead\\" + mobileno + ".png");
+            return new Bitmap(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/UserHead/" + mobileno + ".png");
         }
     }
 }

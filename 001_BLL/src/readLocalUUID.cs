@@ -13,7 +13,7 @@ namespace BLL
             UUID uuid = new UUID();
             try
             {
-                StreamReader read = new StreamReader(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\uuid.dat", System.Text.Encoding.Default);
+                StreamReader read = new StreamReader(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/uuid.dat", System.Text.Encoding.Default);
                 string prime = read.ReadLine();
                 string[] data = prime.Split('§');
                 uuid.uuidno = data[0];

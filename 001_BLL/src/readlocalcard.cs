@@ -11,7 +11,7 @@ namespace BLL
         public static Card read()
         {
             Card card = new Card();
-            string cardfile = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\card.dat";
+            string cardfile = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/card.dat";
 
             if (File.Exists(cardfile))
             {
@@ -40,7 +40,7 @@ namespace BLL
                     else if (skin[0].Trim() != "")
                     {
                         card.headimage = convertImage.convert(DAL.WebService.ReadPic("fileId=" + skin[0].Substring(skin[0].IndexOf("fileId=") + 7, 32) + "&folderId=" + skin[5]));
-                        card.headimage.Save(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\UserHead\\" + card.mobileno + ".png", System.Drawing.Imaging.ImageFormat.Png);
+                        card.headimage.Save(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/UserHead/" + card.mobileno + ".png", System.Drawing.Imaging.ImageFormat.Png);
                     }
                     else
                         card.headimage = readDefaultHead.read();

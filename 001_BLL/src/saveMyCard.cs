@@ -8,7 +8,7 @@ namespace BLL
         public static bool save(Users user, Card card)
         {
             BLL.saveHead.saveTemp(user, card);
-            string result = DAL.WebService.PostTemplete(card, System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\UserHead\\" + "temp.png");
+            string result = DAL.WebService.PostTemplete(card, System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "/UserHead/" + "temp.png");
             BLL.saveHead.save(user,card);
             BLL.saveHead.delTemp();
             if (result.Equals("1"))

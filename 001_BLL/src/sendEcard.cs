@@ -15,9 +15,9 @@ namespace BLL
         {
             try
             {
-                string imgFile = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\MMS\\mms.png";
-                string smilFile = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\MMS\\mms.smil";
-                string conFile = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\MMS\\con.txt";
+                string imgFile = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/MMS/mms.png";
+                string smilFile = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/MMS/mms.smil";
+                string conFile = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/MMS/con.txt";
                 string con = "您的好友给您发送了一张“电子名片”。您通过www.namecontacts.example下载软件客户端，即可保存这张带头像的名片至通讯录。" + "\n\n";
 
                 Card card = readlocalcard.read();
@@ -90,6 +90,11 @@ namespace BLL
                 {
                     mmsend.SetMMSC("http://mmsc.vnet.mobi");
                     mmsend.SetProxy("10.0.0.200:80");
+                }
+                if (config.MmscUrl != "")
+                {
+                    mmsend.SetMMSC(config.MmscUrl);
+                    mmsend.SetProxy(config.MmsProxy);
                 }
                 MMessage mms = new MMessage();
                 mms.SetSubject(name + "的电子名片");

@@ -7,7 +7,7 @@ namespace BLL
 {
     public class systemconfigOperation
     {
-        public static string configPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\config.dat";
+        public static string configPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/config.dat";
         public static Model.SystemConfig getConfig()
         {
             Model.SystemConfig sc = new Model.SystemConfig();

@@ -11,7 +11,7 @@ namespace BLL
         public static void write(Card card)
         {
             //写入
-            string pathString = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\card.dat";
+            string pathString = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/card.dat";
 
             //读出来取第2项
             StreamReader sr = new StreamReader(pathString, System.Text.Encoding.Default);
@@ -32,7 +32,7 @@ namespace BLL
         public static void write(string carddata)
         {
             //每次都用新文件储存下来写入
-            StreamWriter sw = new StreamWriter(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\card.dat", false, System.Text.Encoding.Default);
+            StreamWriter sw = new StreamWriter(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/card.dat", false, System.Text.Encoding.Default);
             sw.WriteLine("§" + carddata);
             sw.Flush();
             sw.Close();

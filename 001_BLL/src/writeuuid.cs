@@ -11,7 +11,7 @@ namespace BLL
         /// </summary>
         public static void del()
         {
-            string pathString = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\uuid.dat";
+            string pathString = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/uuid.dat";
             if (File.Exists(pathString))
             {
                 File.Delete(pathString);
@@ -25,7 +25,7 @@ namespace BLL
         public static void write(string uuidno, string mobileno)
         {
             //二、写入文件
-            StreamWriter sw = new StreamWriter(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\uuid.dat", false, System.Text.Encoding.Default);
+            StreamWriter sw = new StreamWriter(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/uuid.dat", false, System.Text.Encoding.Default);
             sw.WriteLine(uuidno + "§" + mobileno);
             sw.Flush();
             sw.Close();
