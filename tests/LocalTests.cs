@@ -24,7 +24,7 @@ namespace BLL.Tests
         }
 
         [Fact]
-        public void DrawPutsTheHeadWhereEachStyleWantsIt()
+        public void DrawPutsTheHeadWhereEachStyleWantsItOnTheBackground()
         {
             Card card = Sample("13800000000", "张三");
             card.headimage = Solid(50, 50, Color.Red);
@@ -39,13 +39,7 @@ namespace BLL.Tests
                 Assert.Equal(background.ToArgb(), drawn.GetPixel(219, 0).ToArgb());
                 Assert.Equal(Color.Red.ToArgb(), drawn.GetPixel(heads[style - 1].X + 25, heads[style - 1].Y + 25).ToArgb());
             }
-        }
 
-        [Fact]
-        public void DrawFallsBackToTheFirstBackground()
-        {
-            Card card = Sample("13800000000", "张三");
-            card.headimage = Solid(50, 50, Color.Red);
             card.backimg = "missing";
             Color first = new Bitmap(Path.Combine(Dir, "CardImages/1.png")).GetPixel(0, 0);
             Assert.Equal(first.ToArgb(), drawcard.Draw(card).GetPixel(219, 0).ToArgb());

@@ -80,11 +80,6 @@ namespace CardService
             new Thread(Serve) { IsBackground = true }.Start();
         }
 
-        public void Stop()
-        {
-            listener.Close();
-        }
-
         //the password the stand-in "texted" to this number
         public string PasswordOf(string mobile)
         {
