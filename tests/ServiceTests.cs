@@ -178,11 +178,12 @@ namespace BLL.Tests
         [Fact]
         public void NewCardsUntilSavedThenUpdates()
         {
-            Users sender = NewUser(), other = NewUser(), receiver = NewUser();
+            Users sender = NewUser(), other = NewUser(), unsaved = NewUser(), receiver = NewUser();
             Card card = UserWithCard(sender, "张三");
             UserWithCard(other, "王五");
             sendSystemCard.send(sender, receiver.mobileno, "李四");
             sendSystemCard.send(other, receiver.mobileno, "李四");
+            sendSystemCard.send(unsaved, receiver.mobileno, "李四");
 
             Card[] fresh = getNewCard.get(receiver);
             Assert.Equal(new[] { "张三", "王五" }, fresh.Select(c => c.name).OrderByDescending(n => n == "张三"));

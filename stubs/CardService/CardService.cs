@@ -279,7 +279,7 @@ namespace CardService
 
         string Held(Account me, Func<int, bool> which)
         {
-            return List(HeldBy(me.Mobile).Where(h => which(h.Value) && (h.Value < 0 || accounts[h.Key].Version > h.Value)).Select(h => accounts[h.Key]).Select(a => string.Join("§",
+            return List(HeldBy(me.Mobile).Where(h => which(h.Value) && accounts[h.Key].Info != "" && (h.Value < 0 || accounts[h.Key].Version > h.Value)).Select(h => accounts[h.Key]).Select(a => string.Join("§",
                 new[] { a.CardId, HeadUrl(a), a.BackImg, "", a.StyleIndex, "", "", "", "", "", "", Convert.ToBase64String(Encoding.UTF8.GetBytes(a.Info)) })));
         }
 
