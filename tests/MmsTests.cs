@@ -16,7 +16,7 @@ namespace BLL.Tests
             config.MmscUrl = Service.Url + "mmsc";
             try
             {
-                Assert.Equal("successful", sendEcard.sendMMS("13900000001", "张三", 0));
+                Assert.Equal("successful", sendEcard.sendMMS("13900000001", "欧阳张三丰", 0));
             }
             finally
             {
@@ -27,6 +27,10 @@ namespace BLL.Tests
             string text = Encoding.UTF8.GetString(mms.Data);
             Assert.Contains("姓名：张三", text);
             Assert.Contains("<smil>", text);
+            //a subject of 32 bytes with its charset and end takes the quoted length form
+            byte[] subject = Encoding.UTF8.GetBytes("欧阳张三丰的电子名片");
+            int at = Enumerable.Range(0, mms.Data.Length).First(i => mms.Data.Skip(i).Take(subject.Length).SequenceEqual(subject));
+            Assert.Equal(new byte[] { 0x96, 0x1F, 0x20, 0xEA }, mms.Data.Skip(at - 4).Take(4));
         }
 
         [Fact]
@@ -53,7 +57,23 @@ namespace BLL.Tests
         }
 
         [Fact]
-        public void SenderRefusesAPackageOver50K()
+        public void PartIsTypedAndReadWhileAnotherProgramHoldsTheFile()
+        {
+            string head = Path.Combine(Path.GetTempPath(), "HEAD.PNG");
+            File.Copy(Path.Combine(Dir, "MMS/mms.png"), head, true);
+            MMessage mms = new MMessage();
+            mms.AddFile(Path.Combine(Dir, "MMS/mms.smil"));
+            mms.AddFile(head);
+            byte[] content;
+            using (new FileStream(head, FileMode.Open, FileAccess.Read, FileShare.Read))
+                content = mms.MakeMMSContent();
+            string text = Encoding.GetEncoding("iso-8859-1").GetString(content);
+            Assert.Contains("image/png\0\u00C0\"<HEAD.PNG>", text);
+            Assert.EndsWith(Encoding.GetEncoding("iso-8859-1").GetString(File.ReadAllBytes(head)), text);
+        }
+
+        [Fact]
+        public void SenderRefusesAPackageOver50KOrWithAMissingFile()
         {
             string big = Path.Combine(Path.GetTempPath(), "big.png");
             File.WriteAllBytes(big, new byte[51200]);
@@ -66,6 +86,13 @@ namespace BLL.Tests
             sender.SetProxy("");
             int received = Service.MmsReceived.Count;
             Assert.Equal("The package is too large!", sender.Send(mms));
+            Assert.Equal(received, Service.MmsReceived.Count);
+
+            mms = new MMessage();
+            mms.AddTo("13900000003");
+            mms.AddFile(Path.Combine(Dir, "MMS/mms.smil"));
+            mms.AddFile(Path.Combine(Dir, "MMS/missing.png"));
+            Assert.Contains("missing.png", sender.Send(mms));
             Assert.Equal(received, Service.MmsReceived.Count);
         }
     }

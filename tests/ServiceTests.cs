@@ -44,6 +44,7 @@ namespace BLL.Tests
             Assert.Equal(32, got.uuidno.Length);
             writeuuid.write(got.uuidno, got.mobileno);
             Assert.True(uuidlogon.go(readLocalUUID.read(), user));
+            Assert.False(uuidlogon.go(readLocalUUID.read(), new Users { mobileno = user.mobileno, password = "0" }));
             Assert.Equal("失败", getUUID.get(NewNumber()).uuidno);
         }
 
@@ -82,6 +83,7 @@ namespace BLL.Tests
             Card other = getmycard.get(NewUser(), card.cardid);
             Assert.Equal(new[] { "张三", card.cardid }, new[] { other.name, other.cardid });
             Assert.Equal(Color.Red.ToArgb(), ((Bitmap)other.headimage).GetPixel(25, 25).ToArgb());
+            Assert.Equal(getGarnevanCard.get().name, getmycard.get(new Users { mobileno = user.mobileno, password = "0" }, card.cardid).name);
         }
 
         [Fact]

@@ -84,6 +84,7 @@ namespace BLL
                     sbRet = new StringBuilder("successful");
 
                 }
+                wbResp.Close();
 
             }
             catch(Exception ex)

@@ -81,7 +81,7 @@ namespace BLL
             byTmp = new byte[] { 0x85 };
             byContent = appendContent(byTmp, byContent);//Date
 
-            TimeSpan ts = DateTime.Now - new DateTime(1970, 1, 1, 0, 0, 0);
+            TimeSpan ts = DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0);
             int seconds = (int)ts.TotalSeconds;
             byte[] byDate = BitConverter.GetBytes(seconds);
             byTmp = new byte[] { (byte)byDate.Length };
@@ -124,7 +124,11 @@ namespace BLL
             {
                 byTmp = new byte[] { 0x96 };
                 byContent = appendContent(byTmp, byContent);
-                byte[] byEncodeSubType = new byte[]{(byte)(Encoding.UTF8.GetByteCount(subject) + 2)};
+                byte[] byEncodeSubType = uintToBytes(Encoding.UTF8.GetByteCount(subject) + 2);
+                if (byEncodeSubType[0] >= (0x1f))
+                {
+                    byContent = appendContent(new byte[] { 0x1f }, byContent);//Length-quote
+                }
                 byContent = appendContent(byEncodeSubType, byContent);
 
                 byEncodeSubType = new byte[] { 0xEA };//UTF-8
@@ -180,7 +184,7 @@ namespace BLL
             byte[] byFile = readFile(FileName);
             String szContentId = getContentId(FileName);
 
-            if (FileName.EndsWith(".txt"))
+            if (FileName.ToLower().EndsWith(".txt"))
             {
                 bySend = new byte[] { (byte)(Encoding.ASCII.GetByteCount(szContentId) + 5) };
                 byte[] byTmp = new byte[] { 0x83, 0x85 };
@@ -192,30 +196,30 @@ namespace BLL
                 bySend = appendContent(byTmp, bySend);
 
             }
-            else if (FileName.EndsWith(".gif"))
+            else if (FileName.ToLower().EndsWith(".gif"))
             {
                 byte[] byTmp = new byte[] { 0x9D };
                 bySend = byTmp;
             }
-            else if (FileName.EndsWith(".jpg"))
+            else if (FileName.ToLower().EndsWith(".jpg"))
             {
-                bySend = Encoding.ASCII.GetBytes("image/jpg");
+                bySend = Encoding.ASCII.GetBytes("image/jpeg");
                 byte[] byTmp = new byte[] { 0x00 };
                 bySend = appendContent(byTmp, bySend);
             }
-            else if (FileName.EndsWith(".png"))
+            else if (FileName.ToLower().EndsWith(".png"))
             {
                 bySend = Encoding.ASCII.GetBytes("image/png");
                 byte[] byTmp = new byte[] { 0x00 };
                 bySend = appendContent(byTmp, bySend);
             }
-            else if (FileName.EndsWith(".mid") || FileName.EndsWith(".midi"))
+            else if (FileName.ToLower().EndsWith(".mid") || FileName.ToLower().EndsWith(".midi"))
             {
                 bySend = Encoding.ASCII.GetBytes("audio/midi");
                 byte[] byTmp = new byte[] { 0x00 };
                 bySend = appendContent(byTmp, bySend);
             }
-            else if (FileName.EndsWith(".smil"))
+            else if (FileName.ToLower().EndsWith(".smil"))
             {
                 bySend = Encoding.ASCII.GetBytes("application/smil");
                 byte[] byTmp = new byte[] { 0x00 };
@@ -257,7 +261,7 @@ namespace BLL
         }
         private byte[] readFile(String FileName)
         {
-            if (FileName.EndsWith(".txt"))
+            if (FileName.ToLower().EndsWith(".txt"))
             {
                 
                 System.IO.StreamReader sr = null;
@@ -267,10 +271,6 @@ namespace BLL
                     String content = sr.ReadToEnd();
                     byte[] bt = Encoding.UTF8.GetBytes(content);
                     return bt;
-                }
-                catch
-                {
-                    return new byte[0];
                 }
                 finally
                 {
@@ -284,14 +284,10 @@ namespace BLL
             System.IO.FileStream  fm = null;
             try
             {                
-                fm = new FileStream(FileName, FileMode.Open, FileAccess.ReadWrite, FileShare.None);
+                fm = new FileStream(FileName, FileMode.Open, FileAccess.Read, FileShare.Read);
                 byte[] by = new byte[fm.Length];
                 fm.Read(by, 0, (int)fm.Length);                
                 return by;
-            }
-            catch
-            {
-                return new byte[0];
             }
             finally
             {

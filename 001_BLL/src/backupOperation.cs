@@ -12,7 +12,7 @@ namespace BLL
         {
             try
             {
-                string result = WebService.Operation("op=exchangebackup&mobileno=" + user.mobileno + "&psw=" + user.password + "&cardinfo=" + ReadAllPimItems());
+                string result = WebService.Operation("op=exchangebackup&mobileno=" + user.mobileno + "&psw=" + WebService.UrlEncode(user.password) + "&cardinfo=" + ReadAllPimItems());
                 if (result.Substring(0, 1).Equals("1"))
                 {
                     return Convert.ToInt32(result.Split(':')[1]);
@@ -30,7 +30,7 @@ namespace BLL
 
         public static Card[] backupCards(Users user,DateTime dt)
         {
-            string[] strarr = WebService.Operation("op=checkrenew&mobileno=" + user.mobileno + "&psw=" + user.password + "&time=" + dt.ToString("yyMMdd-HH:mm:ss")).Split('$');
+            string[] strarr = WebService.Operation("op=checkrenew&mobileno=" + user.mobileno + "&psw=" + WebService.UrlEncode(user.password) + "&time=" + dt.ToString("yyMMdd-HH:mm:ss")).Split('$');
             Card[] cards = new Card[strarr.Length - 1];
 
             for (int i = 0; i < cards.Length; i++)
@@ -57,19 +57,19 @@ namespace BLL
 
         public static string[] backupList(Users user)
         {
-            string result = WebService.Operation("op=renew&mobileno=" + user.mobileno + "&psw=" + user.password);
+            string result = WebService.Operation("op=renew&mobileno=" + user.mobileno + "&psw=" + WebService.UrlEncode(user.password));
             return result.Split('$');
         }
 
         public static bool delBackup(Users user,DateTime dt)
         {
-            return WebService.Operation("op=delbackup&mobileno=" + user.mobileno + "&psw=" + user.password + "&time=" + dt.ToString("yyMMdd-HH:mm:ss")).Equals("1");
+            return WebService.Operation("op=delbackup&mobileno=" + user.mobileno + "&psw=" + WebService.UrlEncode(user.password) + "&time=" + dt.ToString("yyMMdd-HH:mm:ss")).Equals("1");
         }
 
         public static int PimItemsCount()
         {
-            OutlookSession outlookSession = new OutlookSession();
-            return outlookSession.Contacts.Items.Count;
+            using (OutlookSession outlookSession = new OutlookSession())
+                return outlookSession.Contacts.Items.Count;
         }
 
         static string ReadAllPimItems()
@@ -92,8 +92,7 @@ namespace BLL
                     + "§" + card.BusinessAddressStreet
                     + "§" + card.Body
                     + "§" + card.BusinessAddressPostalCode
-                    + "§§" + card.BusinessAddressPostalCode
-                    + card.Nickname
+                    + "§§" + card.Nickname
                     + "§" + card.HomeTelephoneNumber
                     + "§" + card.Home2TelephoneNumber
                     + "§" + card.Email2Address
@@ -102,6 +101,7 @@ namespace BLL
                     + "§" + card.Birthday
                     + "§$";
             }
+            outlookSession.Dispose();
 
             cardinfo = WebService.UrlEncode(WebService.EncodeBase64(cardinfo));
             return cardinfo;

@@ -8,7 +8,7 @@ namespace BLL
         {
             try
             {
-                return DAL.WebService.Operation("op=changepsw&mobileno=" + user.mobileno + "&cardinfo=" + user.password + "&psw=" + newpass).Equals("1");
+                return DAL.WebService.Operation("op=changepsw&mobileno=" + user.mobileno + "&cardinfo=" + DAL.WebService.UrlEncode(user.password) + "&psw=" + DAL.WebService.UrlEncode(newpass)).Equals("1");
             }
             catch
             {

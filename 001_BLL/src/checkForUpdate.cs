@@ -135,16 +135,16 @@ namespace BLL
         {
             if (imsi.Length > 4)
             {
-                string mcc = imsi.Substring(0, 4);
-                string mnc = imsi.Substring(4, 1);
+                string mcc = imsi.Substring(0, 3);
+                string mnc = imsi.Substring(3, 2);
 
-                if (mcc == "4600")
+                if (mcc == "460")
                 {
-                    if (mnc == "0" | mnc == "2")
+                    if (mnc == "00" | mnc == "02" | mnc == "07")
                     {
                         return 0;
                     }
-                    else if (mnc == "1")
+                    else if (mnc == "01" | mnc == "06" | mnc == "09")
                     {
                         return 1;
                     }

@@ -4,12 +4,12 @@ namespace BLL
     {
         public static void allconfirm(Model.Users user)
         {
-            DAL.WebService.Operation("op=allsave&mobileno=" + user.mobileno + "&psw=" + user.password);
+            DAL.WebService.Operation("op=allsave&mobileno=" + user.mobileno + "&psw=" + DAL.WebService.UrlEncode(user.password));
         }
 
         public static void confirm(Model.Users user,string mobile,string id)
         {
-            DAL.WebService.Operation("op=save2&mobileno=" + user.mobileno + "&psw=" + user.password + "&mobile=" + DAL.WebService.UrlEncode(mobile) +"&id="+DAL.WebService.UrlEncode(id));
+            DAL.WebService.Operation("op=save2&mobileno=" + user.mobileno + "&psw=" + DAL.WebService.UrlEncode(user.password) + "&mobile=" + DAL.WebService.UrlEncode(mobile) +"&id="+DAL.WebService.UrlEncode(id));
         }
     }
 }

@@ -16,6 +16,7 @@ namespace BLL
             {
                 g.DrawImage(image, new Rectangle(0, 0, 50, 50), new Rectangle(0, (image.Height - image.Width) / 2, image.Width, image.Width), GraphicsUnit.Pixel);
             }
+            g.Dispose();
             return bp;
         }
         public static Bitmap convert(string path)
@@ -31,6 +32,8 @@ namespace BLL
             {
                 g.DrawImage(image, new Rectangle(0, 0, 50, 50), new Rectangle(0, (image.Height - image.Width) / 2, image.Width, image.Width), GraphicsUnit.Pixel);
             }
+            g.Dispose();
+            image.Dispose();
             return bp;
         }
     }

@@ -18,11 +18,11 @@ namespace BLL
             g.Clear(Color.White);
             try
             {
-                g.DrawImage(new Bitmap(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/CardImages/" + card.backimg + ".png"),0,0);
+                using (Bitmap back = new Bitmap(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/CardImages/" + card.backimg + ".png")) g.DrawImage(back,0,0);
             }
             catch
             {
-                g.DrawImage(new Bitmap(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/CardImages/1.png"), 0, 0);
+                using (Bitmap back = new Bitmap(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/CardImages/1.png")) g.DrawImage(back, 0, 0);
             }
             style(Convert.ToInt16(card.styleindex));
             g.Dispose();

@@ -8,7 +8,7 @@ namespace BLL
     {
         public static Model.Card[] get(Model.Users user)
         {
-            string temp = DAL.WebService.Operation("op=download2&mobileno=" + user.mobileno + "&psw=" + user.password);
+            string temp = DAL.WebService.Operation("op=download2&mobileno=" + user.mobileno + "&psw=" + DAL.WebService.UrlEncode(user.password));
 
             string[] temp0 = temp.Split(new char[]{'|'});
             string[] temp1 = temp0[1].Split(new char[]{'$'});

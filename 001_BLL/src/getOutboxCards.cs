@@ -10,7 +10,7 @@ namespace BLL
         public static Model.Card[] Get(Model.Users user, string offset)
         {
 
-            string[] temp = DAL.WebService.Operation("op=mysendbox&mobileno=" + user.mobileno + "&psw=" + user.password + "&offset=" + offset).Split(new char[]{'$'});
+            string[] temp = DAL.WebService.Operation("op=mysendbox&mobileno=" + user.mobileno + "&psw=" + DAL.WebService.UrlEncode(user.password) + "&offset=" + offset).Split(new char[]{'$'});
             try
             {
 

@@ -10,7 +10,7 @@ namespace BLL
     {
         public static Card[] get(Users user)
         {
-            string result = WebService.Operation("op=download2&mobileno=" + user.mobileno + "&psw=" + user.password);
+            string result = WebService.Operation("op=download2&mobileno=" + user.mobileno + "&psw=" + WebService.UrlEncode(user.password));
             string[] strarr = result.Split('|')[0].Split('$');
             Card[] cards = new Card[strarr.Length - 1];
 

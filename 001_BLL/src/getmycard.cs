@@ -9,7 +9,7 @@ namespace BLL
     {
         public static Model.Card get(Model.Users user)
         {
-            string str = DAL.WebService.Operation("op=getmycard2&mobileno=" + user.mobileno + "&psw=" + user.password);
+            string str = DAL.WebService.Operation("op=getmycard2&mobileno=" + user.mobileno + "&psw=" + DAL.WebService.UrlEncode(user.password));
             if (str.Substring(0, 1).Equals("1"))
             {
                 writecard.write(str.Substring(2));
@@ -18,14 +18,15 @@ namespace BLL
                 string path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 
                 StreamReader sr = new StreamReader(path + "/card.dat", System.Text.Encoding.Default);
-                string[] card = sr.ReadLine().Split(new char[] { '$' });
+                string line = sr.ReadLine();
+                sr.Close();
+                string[] card = line.Split(new char[] { '$' });
 
 
                 string[] card1 = card[1].Split(new char[] { '§' });
                 string[] card2 = card[2].Split(new char[] { '§' });
                 if (card1.Length <= 1)
                 {
-                    sr.Close();
                     return BLL.getGarnevanCard.get();
                 }
                 tempcard.name = card1[0];
@@ -57,7 +58,6 @@ namespace BLL
                 tempcard.backimg = card2[1];
                 tempcard.styleindex = card2[3];
                 tempcard.cardid = card2[5];
-                sr.Close();
                 return tempcard;
             }
             else
@@ -68,7 +68,12 @@ namespace BLL
         public static Model.Card get(Model.Users user, string id)
         {
             Model.Card tempcard = new Model.Card();
-            string[] card = DAL.WebService.Operation("op=getmycard2&mobileno=" + user.mobileno + "&psw=" + user.password + "&id=" + id).Substring(2).Split(new char[] { '$' });
+            string str = DAL.WebService.Operation("op=getmycard2&mobileno=" + user.mobileno + "&psw=" + DAL.WebService.UrlEncode(user.password) + "&id=" + id);
+            if (!str.Substring(0, 1).Equals("1"))
+            {
+                return BLL.getGarnevanCard.get();
+            }
+            string[] card = str.Substring(2).Split(new char[] { '$' });
             string[] card1 = card[1].Split(new char[] { '§' });
             string[] card2 = card[2].Split(new char[] { '§' });
             if (card1.Length > 1)

@@ -18,7 +18,7 @@ namespace BLL
         //删除收件箱的名片
         public static bool deletCard(string delid, Users user)
         {
-            return WebService.Operation("op=delreceivebox&mobileno=" + user.mobileno + "&psw=" + user.password + "&id=" + delid).Equals("1");
+            return WebService.Operation("op=delreceivebox&mobileno=" + user.mobileno + "&psw=" + WebService.UrlEncode(user.password) + "&id=" + delid).Equals("1");
         }
 
         //获取收件箱名片的详细（头像，名片主样式）
@@ -71,7 +71,7 @@ namespace BLL
         //获取收件箱列表
         public static Card[] getInboxCards(Users user, string offset)
         {
-            string[] strarr = WebService.Operation("op=myreceivebox&mobileno=" + user.mobileno + "&psw=" + user.password + "&offset=" + offset).Split('$');
+            string[] strarr = WebService.Operation("op=myreceivebox&mobileno=" + user.mobileno + "&psw=" + WebService.UrlEncode(user.password) + "&offset=" + offset).Split('$');
             try
             {
                 string[] tmpnum = strarr[0].Split(':');

@@ -13,7 +13,7 @@ namespace BLL
 
 		public static string go(Model.Users user)
 		{
-			string temp=DAL.WebService.Operation("op=logon&mobileno="+user.mobileno+"&psw="+user.password+"&cardinfo="+config.SoftVersion+"&type="+config.SoftType);
+			string temp=DAL.WebService.Operation("op=logon&mobileno="+user.mobileno+"&psw="+DAL.WebService.UrlEncode(user.password)+"&cardinfo="+config.SoftVersion+"&type="+config.SoftType);
 			//用户名密码正确返回1,错误返回nologin
             if (temp.Substring(0, 1).Equals("1"))
 			{return "1";}
@@ -23,7 +23,7 @@ namespace BLL
             }
             else if (temp.Substring(0, 3).Equals("-10"))
             {
-                return temp.Substring(temp.IndexOf("http"), temp.IndexOf("cab")-1);
+                return temp.Substring(temp.IndexOf("http"), temp.IndexOf("cab") + 3 - temp.IndexOf("http"));
             }
             else
 			{

@@ -15,10 +15,10 @@ namespace BLL
             {
                 StreamReader read = new StreamReader(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/uuid.dat", System.Text.Encoding.Default);
                 string prime = read.ReadLine();
+                read.Close();
                 string[] data = prime.Split('§');
                 uuid.uuidno = data[0];
                 uuid.mobileno = data[1];
-                read.Close();
             }
             catch
             {

@@ -17,6 +17,7 @@ namespace BLL
             {
                 StreamReader readcard = new StreamReader(cardfile, System.Text.Encoding.Default);
                 string data = readcard.ReadLine();
+                readcard.Close();
                 string[] secdata = data.Split('$');
                 string[] info = secdata[1].Split('§');
                 string[] skin = secdata[2].Split('§');
@@ -47,7 +48,6 @@ namespace BLL
                     card.backimg = skin[1];
                     card.styleindex = skin[3];
                     card.cardid = skin[5];
-                    readcard.Close();
                     return card;
                 }
                 else

@@ -48,6 +48,7 @@ namespace BLL
             {
                 savecard.Update();
             }
+            outlookSession.Dispose();
         }
 
         public static void restoreToPhone(Card card)
@@ -85,6 +86,7 @@ namespace BLL
             {
                 savecard.Update();
             }
+            outlookSession.Dispose();
         }
     }
 }

@@ -167,6 +167,7 @@ namespace BLL
                 OutlookSession outlookSession = new OutlookSession();
                 SmsMessage message = new SmsMessage(mobileno, con);
                 outlookSession.SmsAccount.Send(message);
+                outlookSession.Dispose();
                 return true;
             }
             catch

@@ -18,6 +18,7 @@ namespace BLL
                 StreamReader sr;
                 sr = new StreamReader(pathString, System.Text.Encoding.Default);
                 string line = sr.ReadLine();
+                sr.Close();
                 string[] theData = line.Split('|');
                 if (theData[0] == "0")
                 {
@@ -36,10 +37,9 @@ namespace BLL
                     sc.IsAutoLogin = true;
                 }
                 sc.Mobileno = theData[2];
-                sc.Password = theData[3];
-                sc.Type = (int)Convert.ToInt16(theData[4]);
+                sc.Password = string.Join("|", theData, 3, theData.Length - 4);
+                sc.Type = (int)Convert.ToInt16(theData[theData.Length - 1]);
                 //把读到的数据存入对象
-                sr.Close();
             }
 
             return sc;

@@ -6,7 +6,9 @@ namespace BLL
     {
         public static bool go(Model.UUID uuid,Model.Users user)
         {
-            return DAL.WebService.Operation("op=uuidlogon&id=" + uuid.uuidno + "&psw=" + user.password + "&cardinfo="+config.SoftVersion+"&type="+config.SoftType).Substring(0, 11).Equals(uuid.mobileno);
+            string temp = DAL.WebService.Operation("op=uuidlogon&id=" + uuid.uuidno + "&psw=" + DAL.WebService.UrlEncode(user.password) + "&cardinfo="+config.SoftVersion+"&type="+config.SoftType);
+            //right: the bound mobile number; else nologin
+            return temp.Length >= 11 && temp.Substring(0, 11).Equals(uuid.mobileno);
         }
     }
 }

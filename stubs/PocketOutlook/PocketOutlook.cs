@@ -8,13 +8,18 @@ using System.Drawing;
 
 namespace Microsoft.WindowsMobile.PocketOutlook
 {
-    public class OutlookSession
+    public class OutlookSession : IDisposable
     {
         static readonly ContactFolder contacts = new ContactFolder();
         static readonly SmsAccount sms = new SmsAccount();
 
         public ContactFolder Contacts { get { return contacts; } }
         public SmsAccount SmsAccount { get { return sms; } }
+
+        //the store outlives the session: nothing to release
+        public void Dispose()
+        {
+        }
     }
 
     public class ContactFolder
