@@ -67,9 +67,10 @@ namespace BLL.Tests
             byte[] content;
             using (new FileStream(head, FileMode.Open, FileAccess.Read, FileShare.Read))
                 content = mms.MakeMMSContent();
-            string text = Encoding.GetEncoding("iso-8859-1").GetString(content);
+            Encoding latin1 = Encoding.GetEncoding("iso-8859-1");
+            string text = latin1.GetString(content);
             Assert.Contains("image/png\0\u00C0\"<HEAD.PNG>", text);
-            Assert.EndsWith(Encoding.GetEncoding("iso-8859-1").GetString(File.ReadAllBytes(head)), text);
+            Assert.EndsWith(latin1.GetString(File.ReadAllBytes(head)), text);
         }
 
         [Fact]

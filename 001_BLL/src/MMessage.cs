@@ -183,8 +183,9 @@ namespace BLL
             byte[] bySend = new byte[0];
             byte[] byFile = readFile(FileName);
             String szContentId = getContentId(FileName);
+            String szLowerName = FileName.ToLower();
 
-            if (FileName.ToLower().EndsWith(".txt"))
+            if (szLowerName.EndsWith(".txt"))
             {
                 bySend = new byte[] { (byte)(Encoding.ASCII.GetByteCount(szContentId) + 5) };
                 byte[] byTmp = new byte[] { 0x83, 0x85 };
@@ -196,30 +197,30 @@ namespace BLL
                 bySend = appendContent(byTmp, bySend);
 
             }
-            else if (FileName.ToLower().EndsWith(".gif"))
+            else if (szLowerName.EndsWith(".gif"))
             {
                 byte[] byTmp = new byte[] { 0x9D };
                 bySend = byTmp;
             }
-            else if (FileName.ToLower().EndsWith(".jpg"))
+            else if (szLowerName.EndsWith(".jpg"))
             {
                 bySend = Encoding.ASCII.GetBytes("image/jpeg");
                 byte[] byTmp = new byte[] { 0x00 };
                 bySend = appendContent(byTmp, bySend);
             }
-            else if (FileName.ToLower().EndsWith(".png"))
+            else if (szLowerName.EndsWith(".png"))
             {
                 bySend = Encoding.ASCII.GetBytes("image/png");
                 byte[] byTmp = new byte[] { 0x00 };
                 bySend = appendContent(byTmp, bySend);
             }
-            else if (FileName.ToLower().EndsWith(".mid") || FileName.ToLower().EndsWith(".midi"))
+            else if (szLowerName.EndsWith(".mid") || szLowerName.EndsWith(".midi"))
             {
                 bySend = Encoding.ASCII.GetBytes("audio/midi");
                 byte[] byTmp = new byte[] { 0x00 };
                 bySend = appendContent(byTmp, bySend);
             }
-            else if (FileName.ToLower().EndsWith(".smil"))
+            else if (szLowerName.EndsWith(".smil"))
             {
                 bySend = Encoding.ASCII.GetBytes("application/smil");
                 byte[] byTmp = new byte[] { 0x00 };
