@@ -1,5 +1,5 @@
 // Stand-in for the phone's Pocket Outlook (contacts and SMS), which no registry serves.
-// Only the members that 001_BLL calls: a contact store and an SMS outbox kept in memory for the
+// Only the members that BLL calls: a contact store and an SMS outbox kept in memory for the
 // whole process, so that they last across OutlookSession instances as the phone's store does.
 using System;
 using System.Collections;
