@@ -48,17 +48,17 @@ namespace BLL
 
         public static void GetDisplayRatiosByDpi(Form form, ref float widthRatio, ref float heightRatio)
         {
-            float screemDPIX;
-            float screemDPIY;
+            float screenDpiX;
+            float screenDpiY;
 
             using (Graphics graphic = form.CreateGraphics())
             {
-                screemDPIX = graphic.DpiX;
-                screemDPIY = graphic.DpiY;
+                screenDpiX = graphic.DpiX;
+                screenDpiY = graphic.DpiY;
             }
 
-            widthRatio = (float)screemDPIX / designDpiX;
-            heightRatio = (float)screemDPIY / designDpiY;
+            widthRatio = screenDpiX / designDpiX;
+            heightRatio = screenDpiY / designDpiY;
         }
     }
 }

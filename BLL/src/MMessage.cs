@@ -133,8 +133,7 @@ namespace BLL
 
                 byEncodeSubType = new byte[] { 0xEA };//UTF-8
                 byContent = appendContent(byEncodeSubType, byContent);
-                Encoding utf8 = Encoding.UTF8;
-                byContent = appendContent(utf8.GetBytes(subject), byContent);
+                byContent = appendContent(Encoding.UTF8.GetBytes(subject), byContent);
                 byEncodeSubType = new byte[]{0x00};//End
                 byContent = appendContent(byEncodeSubType, byContent);
             }
@@ -150,9 +149,7 @@ namespace BLL
             byte[] bytes = uintToBytes(iFileLen);
             if (bytes[0] >= (0x1f))
             {
-                byte[] b = new byte[1];
-                b[0] = (0x1f);
-                byContent = appendContent(b, byContent);
+                byContent = appendContent(new byte[] { 0x1f }, byContent);//Length-quote
             }
 
             byContent = appendContent(bytes, byContent);//File Type Length
@@ -199,8 +196,7 @@ namespace BLL
             }
             else if (szLowerName.EndsWith(".gif"))
             {
-                byte[] byTmp = new byte[] { 0x9D };
-                bySend = byTmp;
+                bySend = new byte[] { 0x9D };
             }
             else if (szLowerName.EndsWith(".jpg"))
             {
@@ -313,7 +309,6 @@ namespace BLL
         {
             byte[] outByte = new byte[srcBys.Length + destBys.Length];
             Array.Copy(destBys,0,outByte,0,destBys.Length);
-            destBys = new byte[srcBys.Length + destBys.Length];
             destBys = outByte;
             Array.Copy(srcBys, 0, destBys, destBys.Length - srcBys.Length, srcBys.Length);
             return destBys;

@@ -96,7 +96,6 @@ namespace BLL
             cmm.Add("151");
             cmm.Add("152");
             cmm.Add("188");
-            IList<string> cmmlist = cmm;
 
             List<string> cun = new List<string>();
             cun.Add("130");
@@ -105,23 +104,21 @@ namespace BLL
             cun.Add("155");
             cun.Add("156");
             cun.Add("186");
-            IList<string> cunlist = cun;
 
             List<string> ctc = new List<string>();
             ctc.Add("133");
             ctc.Add("153");
             ctc.Add("189");
-            IList<string> ctclist = ctc;
 
-            if (cmmlist.Contains(prefix))
+            if (cmm.Contains(prefix))
             {
                 return 0;
             }
-            else if (cunlist.Contains(prefix))
+            else if (cun.Contains(prefix))
             {
                 return 1;
             }
-            else if (ctclist.Contains(prefix))
+            else if (ctc.Contains(prefix))
             {
                 return 2;
             }

@@ -15,9 +15,8 @@ namespace BLL
             {
                 //正确返回
                 uuid = new UUID();
-                string UUIDString = result.Split(':')[1];
                 uuid.mobileno = Mobileno;
-                uuid.uuidno = UUIDString;
+                uuid.uuidno = result.Split(':')[1];
                 return uuid;
             }
             else

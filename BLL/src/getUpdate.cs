@@ -16,8 +16,7 @@ namespace BLL
 
             for (int i = 0; i < cards.Length; i++)
             {
-                string tmp = strarr[i + 1];
-                string[] tmpstringarr = tmp.Split('§');
+                string[] tmpstringarr = strarr[i + 1].Split('§');
                 Card card = new Card();
                 card.cardid = tmpstringarr[0];
                 string headurl = tmpstringarr[1];

@@ -89,8 +89,7 @@ namespace BLL
             Card[] cards = new Card[strarr.Length - 1];
             for (int i = 0; i < cards.Length; i++)
             {
-                string tmp = strarr[i + 1];
-                string[] tmpstringarr = tmp.Split('§');
+                string[] tmpstringarr = strarr[i + 1].Split('§');
                 Card card = new Card();
                 card.cardid = tmpstringarr[0];
                 card.backimg = tmpstringarr[1];

@@ -14,9 +14,9 @@ namespace BLL
             try
             {
                 StreamReader read = new StreamReader(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/uuid.dat", System.Text.Encoding.Default);
-                string prime = read.ReadLine();
+                string line = read.ReadLine();
                 read.Close();
-                string[] data = prime.Split('§');
+                string[] data = line.Split('§');
                 uuid.uuidno = data[0];
                 uuid.mobileno = data[1];
             }

@@ -11,12 +11,11 @@ namespace BLL
         public static Model.SystemConfig getConfig()
         {
             Model.SystemConfig sc = new Model.SystemConfig();
-            string pathString = configPath;
-            if (File.Exists(pathString))
+            if (File.Exists(configPath))
             {
                 //文件存在直接读取
                 StreamReader sr;
-                sr = new StreamReader(pathString, System.Text.Encoding.Default);
+                sr = new StreamReader(configPath, System.Text.Encoding.Default);
                 string line = sr.ReadLine();
                 sr.Close();
                 string[] theData = line.Split('|');
@@ -38,7 +37,7 @@ namespace BLL
                 }
                 sc.Mobileno = theData[2];
                 sc.Password = string.Join("|", theData, 3, theData.Length - 4);
-                sc.Type = (int)Convert.ToInt16(theData[theData.Length - 1]);
+                sc.Type = Convert.ToInt16(theData[theData.Length - 1]);
                 //把读到的数据存入对象
             }
 
@@ -67,10 +66,8 @@ namespace BLL
             {
                 auto = "0";
             }
-            string mob = sc.Mobileno;
-            string pas = sc.Password;
             StreamWriter sw = new StreamWriter(configPath, false, System.Text.Encoding.Default);
-            string toWrite = rem + "|" + auto + "|" + mob + "|" + pas + "|" + sc.Type.ToString();
+            string toWrite = rem + "|" + auto + "|" + sc.Mobileno + "|" + sc.Password + "|" + sc.Type.ToString();
             sw.Write(toWrite);
             sw.Flush();
             sw.Close();
