@@ -164,8 +164,8 @@ namespace BLL
             byContent = appendContent(new byte[]{0x3E, 0x00}, byContent);//'>'
 
             //the number of parts
-            byte[] byPresentationIdentifierLen = new byte[]{(byte)inlineFiles.Count};
-            byContent = appendContent(byPresentationIdentifierLen, byContent);
+            byte[] byPartCount = new byte[]{(byte)inlineFiles.Count};
+            byContent = appendContent(byPartCount, byContent);
 
             //start the inlined files
             for (int i = 0; i < inlineFiles.Count; ++i)
@@ -228,13 +228,13 @@ namespace BLL
             bySend = appendContent(new byte[] { 0x8E }, bySend);//Content-Location
             bySend = appendContent(Encoding.ASCII.GetBytes(szContentId), bySend);
             bySend = appendContent(new byte[] { 0x00 }, bySend);
-            byte[] hd = uintToBytes(bySend.Length);
-            byte[] df = uintToBytes(byFile.Length);
-            byte[] newBys = new byte[hd.Length + df.Length + bySend.Length + byFile.Length];
-            Array.Copy(hd,newBys,hd.Length);
-            Array.Copy(df,0,newBys,hd.Length,df.Length);
-            Array.Copy(bySend,0,newBys,hd.Length+df.Length,bySend.Length);
-            Array.Copy(byFile,0,newBys,hd.Length+df.Length+bySend.Length,byFile.Length);
+            byte[] byHeadersLen = uintToBytes(bySend.Length);
+            byte[] byDataLen = uintToBytes(byFile.Length);
+            byte[] newBys = new byte[byHeadersLen.Length + byDataLen.Length + bySend.Length + byFile.Length];
+            Array.Copy(byHeadersLen,newBys,byHeadersLen.Length);
+            Array.Copy(byDataLen,0,newBys,byHeadersLen.Length,byDataLen.Length);
+            Array.Copy(bySend,0,newBys,byHeadersLen.Length+byDataLen.Length,bySend.Length);
+            Array.Copy(byFile,0,newBys,byHeadersLen.Length+byDataLen.Length+bySend.Length,byFile.Length);
             return newBys;
         }
         private byte[] uintToBytes(int n)

@@ -10,27 +10,27 @@ namespace BLL
         public static Model.Card[] Get(Model.Users user, string offset)
         {
 
-            string[] temp = DAL.WebService.Operation("op=mysendbox&mobileno=" + user.mobileno + "&psw=" + DAL.WebService.UrlEncode(user.password) + "&offset=" + offset).Split(new char[]{'$'});
+            string[] strarr = DAL.WebService.Operation("op=mysendbox&mobileno=" + user.mobileno + "&psw=" + DAL.WebService.UrlEncode(user.password) + "&offset=" + offset).Split(new char[]{'$'});
             try
             {
 
-                string[] temp0 = temp[0].Split(new char[] { ':' });
+                string[] tmpnum = strarr[0].Split(new char[] { ':' });
                 if (offset == "")
                 {
-                    pernum = Convert.ToInt32(temp0[1]);
+                    pernum = Convert.ToInt32(tmpnum[1]);
                 }
-                curnum = Convert.ToInt32(temp0[1]);
-                maxnum = Convert.ToInt32(temp0[0]);
+                curnum = Convert.ToInt32(tmpnum[1]);
+                maxnum = Convert.ToInt32(tmpnum[0]);
 
             }
             catch 
             {
                 
             }
-            Model.Card[] cards = new Model.Card[temp.Length - 1];
+            Model.Card[] cards = new Model.Card[strarr.Length - 1];
             for (int i = 0; i < cards.Length; i++)
             {
-                string[] onecard = temp[i + 1].Split(new char[] { '§' });
+                string[] onecard = strarr[i + 1].Split(new char[] { '§' });
 
                 Model.Card card = new Model.Card();
                 card.cardid = onecard[0];
